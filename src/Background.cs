@@ -3,6 +3,12 @@ using UnityEngine;
 public class Background : MonoBehaviour {
 	public const int TYPE_STRIPS= 0;
 	public const int TYPE_SHINNY= 1;
+	public const int WAVE= TYPE_STRIPS;
+	public const int FLAT= 2;
+
+	// Colour pairs of COLORS.
+	public const int BLUE= 1;
+	public const int GREEN= 3;
 	
 	private const float SPEED_FADE = 1;
 	private const float SPEED_ROT = 16;

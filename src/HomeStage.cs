@@ -19,9 +19,9 @@ public class HomeStage : Stages, MenuButton.ButtonEvent
             case MenuButton.buttonType.HOME_PLAY:
                 PluginScript.Instance.track("home/play");
                 SoundManager.Instance.StopSoundFadeOut("music_icecream_menu");
-                _nextStage = Stage.GAME;
-                // hide() runs with _nextStage set to GAME, while the black fade starts and the
-                // menu music fades out.
+                _nextStage = StageManager.LOADING;
+                // hide() runs with _nextStage set to LOADING, which leads through the Loading scene
+                // to the Game scene, while the black fade starts and the menu music fades out.
                 hide();
                 fader.color = Color.black;
                 fader.fade(2f, 0f, 1f);

@@ -337,6 +337,10 @@ public class SoundManager : MonoBehaviour {
 	}
 	
 	/* STOP SOUND WITH FADE OUT */
+	public void StopSoundFadeOut(string soundName){
+		StopSoundFadeOut(soundName, 1f);
+	}
+	
 	public void StopSoundFadeOut(string soundName, float duration){
 		AudioSource source = getAudioSource(soundName, true);
 		if(source == null) {

@@ -12,6 +12,7 @@ using Advertisements = UnityEngine.Advertisements.Android;
 #endif
 using Ionic.Zlib;
 using WorkAround;
+using Nix.Text.Json;
 
 public class zalrivia : MonoBehaviour {
     public UIRootZALRIVIABase uiRootPrefab;

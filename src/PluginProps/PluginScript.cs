@@ -76,6 +76,15 @@ namespace PluginProps {
 
 public class PluginScript : MonoBehaviour {
 	
+	// Indices into listAchievements.
+	public const int ACHIEVEMENT_JOKER = 0;
+	public const int ACHIEVEMENT_FACEBOOK = 1;
+	public const int ACHIEVEMENT_SOCIAL = 2;
+	public const int ACHIEVEMENT_DAY5 = 3;
+	public const int ACHIEVEMENT_DAY10 = 4;
+	public const int ACHIEVEMENT_DAY20 = 5;
+	public const int ACHIEVEMENT_PERFECT = 6;
+	public const int ACHIEVEMENT_NEWITEM = 7;
 	
 	
 	public bool zalrivia;
@@ -226,7 +235,7 @@ public class PluginScript : MonoBehaviour {
 	public void showMoreGames() {
 		if (this.zalrivia) {
 			#if UNITY_ANDROID &&!UNITY_EDITOR
-			Zalrivia.showMoreGames();
+			global::zalrivia.Instance.showMoreGames();
 			#endif
 		} else {
 			return;
@@ -236,7 +245,7 @@ public class PluginScript : MonoBehaviour {
 	public void showOtherGames() {
 		if (this.zalrivia) {
 			#if UNITY_ANDROID &&!UNITY_EDITOR
-			Zalrivia.showOtherGames();
+			global::zalrivia.Instance.showMoreGames();
 			#endif
 		} else {
 			return;
@@ -246,7 +255,7 @@ public class PluginScript : MonoBehaviour {
 	public void showNews() {
 		if (this.zalrivia) {
 			#if UNITY_ANDROID &&!UNITY_EDITOR
-			Zalrivia.showNews();
+			global::zalrivia.Instance.showNews();
 			#endif
 		} else {
 			return;
@@ -256,6 +265,7 @@ public class PluginScript : MonoBehaviour {
 	public void showPromo() {
 		if (this.zalrivia) {
 			#if UNITY_ANDROID &&!UNITY_EDITOR
+			global::zalrivia.Instance.StartZALRIVIA();
 			#endif
 		} else {
 			return;
