@@ -58,7 +58,11 @@ public class MenuButton : MonoBehaviour {
 	public UILabel label;
 	public UISprite sprite;
 	public bool adsReactif;
-	public string text;
+
+	public string text {
+		get { return label != null ? label.text : string.Empty; }
+		set { if (label != null) label.text = value; }
+	}
 
 	protected int _fontSize;
 	private bool _activated;
@@ -79,7 +83,6 @@ public class MenuButton : MonoBehaviour {
 
 	public virtual void setLabel(string str) {
 		text = str;
-		if (label != null) label.text = str;
 		refresh();
 	}
 

@@ -155,7 +155,8 @@ namespace UnityEngine
 						co.waitDone = () => Time.time >= until - 0.0001f;
 						return;
 					case WWW www:
-						co.waitDone = () => www.isDone;
+						// The answer is awaited on the next frame, so a request takes one frame of game time.
+						co.waitDone = () => www.finish();
 						return;
 					case AsyncOperation op:
 						co.waitDone = () => op.isDone;
@@ -225,6 +226,21 @@ namespace UnityEngine
 			}
 			foreach (Transform child in source.transform.children) CloneTree(child.gameObject, clone.transform, map);
 			return clone;
+		}
+
+		/// <summary>
+		/// Serialized fields are never null in the engine: strings start empty, arrays and lists empty.
+		/// </summary>
+		internal static void SerializedDefaults(Component c)
+		{
+			for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType) {
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.IsInitOnly || f.GetValue(c) != null) continue;
+					if (f.FieldType == typeof(string)) f.SetValue(c, string.Empty);
+					else if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+					else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
+				}
+			}
 		}
 
 		private static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)

@@ -134,6 +134,7 @@ namespace UnityEngine
 				if (GetComponent(need.type) == null) AddComponent(need.type);
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
+			Engine.SerializedDefaults(c);
 			c.attach(this);
 			components.Add(c);
 			Engine.ComponentAdded(c);

@@ -87,6 +87,12 @@ namespace UnityEngine
 
 		public bool isDone { get { return _task.IsCompleted; } }
 
+		internal bool finish()
+		{
+			_task.Wait();
+			return true;
+		}
+
 		public byte[] bytes { get { _task.Wait(); return _bytes; } }
 
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
