@@ -376,10 +376,11 @@ public static class Scenes
 		// Quit
 		QuitStage quit = Stage<QuitStage>("QuitStage", false, cameras, StageManager.STAGE_QUIT);
 		GameObject q = quit.gameObject;
-		Dress(quit, Title("QuitTitle", q, 300), Fader("QuitFader", q, 0f, false), true,
+		// Laid out around the quit ad's square, which pushes the title and the buttons down.
+		Dress(quit, Title("QuitTitle", q, 480), Fader("QuitFader", q, 0f, false), true,
 			Button("QuitYes", q, MenuButton.buttonType.QUIT_YES, 0),
-			Button("QuitNo", q, MenuButton.buttonType.QUIT_NO, -120),
-			Button("QuitOtherGames", q, MenuButton.buttonType.QUIT_OTHERGAMES, -240));
+			Button("QuitNo", q, MenuButton.buttonType.QUIT_NO, -150),
+			Button("QuitOtherGames", q, MenuButton.buttonType.QUIT_OTHERGAMES, -300));
 
 		// Settings
 		SettingsStage settings = Stage<SettingsStage>("SettingsStage", false, cameras, StageManager.STAGE_SETTINGS);

@@ -34,6 +34,12 @@ namespace AndroidPlugin
 			UnityHost.Host.Record("Core Initialize");
 		}
 
+		internal static void reset()
+		{
+			handler = null;
+			GameServices.signOut();
+		}
+
 		internal static void answer(Action<EventHandler> call)
 		{
 			if (handler != null) Engine.Later(() => call(handler));

@@ -25,6 +25,8 @@ namespace UnityEngine.Advertisements
 
 		public static bool IsReady() { return _initialized; }
 
+		internal static void reset() { _initialized = false; }
+
 		public static void Show(string zoneId, ShowOptions options)
 		{
 			UnityHost.Host.Record("Ads Show " + zoneId);

@@ -284,6 +284,7 @@ namespace UnityEngine
 			}
 			coroutines.RemoveAll(c => c.finished || c.owner.destroyed);
 			UnityHost.Host.currentScene = index;
+			UnityHost.Host.Record("Scene " + scenes[index].name);
 			built.Clear();
 			building++;
 			try { scenes[index].build(); }
@@ -382,6 +383,10 @@ namespace UnityHost
 			Errors.Clear();
 			currentScene = -1;
 			PlayerPrefs.reload();
+			Application.openedUrls.Clear();
+			Application.quitRequested = false;
+			UnityEngine.Advertisements.Advertisement.reset();
+			AndroidPlugin.Core.reset();
 		}
 
 		public static void Load(string scene) { Engine.LoadScene(SceneIndex(scene)); }
