@@ -16,7 +16,8 @@ public class GoodJobStage : Stages, MenuButton.ButtonEvent
 
     public void OnClick(MenuButton button)
     {
-        _actionFrom = button.type;
+        // A rate dialog answer keeps the pending Continue, which navigate() still acts on.
+        if (!dial.isVisible()) _actionFrom = button.type;
 
         switch (button.type)
         {

@@ -29,6 +29,7 @@ public abstract class GameTest : IDisposable
 		Screen.width = 640;
 		Screen.height = 960;
 		GameManager.startOnce = true;
+		GameStage.activated = false;
 		typeof(CloudManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Scenes.Register();
 	}
