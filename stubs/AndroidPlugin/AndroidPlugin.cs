@@ -119,6 +119,7 @@ namespace AndroidPlugin
 	{
 		public static void sendAppOfTheDay()
 		{
+			UnityHost.Host.Record("Zalrivia sendAppOfTheDay (none)");
 			Core.answer(h => h.Zalrivia_AppOfTheDayReady("NOAPPOFDAY"));
 		}
 
