@@ -36,8 +36,10 @@ public abstract class GameTest : IDisposable
 
 	public void Dispose()
 	{
+		string errors = string.Join("\n", Host.Errors);
 		Host.Reset();
 		try { Directory.Delete(Data, true); } catch (IOException) { }
+		Assert.True(errors.Length == 0, "the game threw: " + errors);
 	}
 
 	protected static void Load(string scene, float seconds = 0.5f)
