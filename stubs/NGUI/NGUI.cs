@@ -9,7 +9,6 @@ public class UIWidget : MonoBehaviour
 	public Color color = Color.white;
 	protected int _width = 100;
 	protected int _height = 100;
-	public int changes;
 
 	public float alpha {
 		get { return color.a; }
@@ -28,7 +27,7 @@ public class UIWidget : MonoBehaviour
 
 	public Vector2 localSize { get { return new Vector2(width, height); } }
 
-	public void MarkAsChanged() { changes++; }
+	public void MarkAsChanged() { }
 }
 
 /// <summary>A text: its printed width follows the text length and the font size (half a size a character).</summary>
@@ -73,9 +72,7 @@ public class UIPanel : MonoBehaviour
 	public UIDrawCall.Clipping clipping;
 	public Vector2 clipSoftness;
 	public Vector2 clipOffset;
-	public int refreshes;
-
-	public void Refresh() { refreshes++; }
+	public void Refresh() { }
 }
 
 public class UIScrollView : MonoBehaviour

@@ -66,8 +66,6 @@ namespace UnityEngine
 			}
 		}
 
-		public float time { get { return !_playing ? 0f : (_pausedAt >= 0f ? _pausedAt : Time.time) - _startedAt; } }
-
 		public void Play()
 		{
 			_playing = true;

@@ -184,8 +184,6 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
 
-		public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
-
 		public void SendMessage(string methodName, SendMessageOptions options) { _gameObject.SendMessage(methodName, null, options); }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { _gameObject.SendMessage(methodName, value, options); }

@@ -153,8 +153,6 @@ namespace UnityEngine
 
 		internal static void reload() { _values = null; }
 
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
-
 		public static int GetInt(string key) { return GetInt(key, 0); }
 
 		public static int GetInt(string key, int defaultValue)
@@ -172,8 +170,6 @@ namespace UnityEngine
 		}
 
 		public static void SetString(string key, string value) { values[key] = value; }
-
-		public static void DeleteAll() { values.Clear(); }
 
 		public static void Save() { File.WriteAllText(file, JsonSerializer.Serialize(values)); }
 	}

@@ -82,10 +82,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		private static System.Random _random = new System.Random();
-
-		/// <summary>The host may fix the seed so that a run repeats.</summary>
-		public static void InitState(int seed) { _random = new System.Random(seed); }
+		private static readonly System.Random _random = new System.Random();
 
 		public static int Range(int min, int max) { return max <= min ? min : _random.Next(min, max); }
 

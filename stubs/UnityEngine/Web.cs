@@ -26,14 +26,13 @@ namespace UnityEngine
 		}
 	}
 
-	public class WWW : IDisposable
+	public class WWW
 	{
 		private static readonly Dictionary<string, HttpClient> clients = new Dictionary<string, HttpClient>();
 		private readonly Task _task;
 		private byte[] _bytes;
 		private Texture2D _texture;
 
-		public string url { get; private set; }
 		public string error { get; private set; }
 		public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
 
@@ -41,7 +40,6 @@ namespace UnityEngine
 
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
-			this.url = url;
 			HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
 			if (postData != null) {
 				request.Content = new ByteArrayContent(postData);
@@ -106,8 +104,6 @@ namespace UnityEngine
 				return _texture;
 			}
 		}
-
-		public void Dispose() { }
 	}
 
 	public enum TextureFormat { ARGB32, RGBA32 }
