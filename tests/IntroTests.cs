@@ -17,6 +17,10 @@ public class IntroTests : GameTest
 		Click("0001button");
 		Assert.Contains("http://store.example/apps/com.example.games.racing", Application.openedUrls);
 		Assert.True(Posted("a=cph"));
+		Host.Run(3f);
+		Host.Press(KeyCode.Escape);
+		Host.Run(0.1f);
+		Assert.Equal("Menus", Host.CurrentScene);
 	}
 
 	[Fact]

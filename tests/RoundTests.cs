@@ -88,6 +88,11 @@ public class RoundTests : GameTest
 		Host.Pause(true);
 		Host.Step();
 		Assert.True(Shown("PauseStage") && PauseStage.forcePause == false);
+		zalrivia.Instance.StartZALRIVIA();
+		Assert.True(Until(() => zalrivia.Instance.api != null && Ready("PauseStage")));
+		Click("PauseOtherGames");
+		Assert.True(Shown("ZALRIVIAMoreGames"));
+		Click("MoreGamesClose");
 		Click("PauseHome", 1f);
 		Assert.True(Until(() => Host.CurrentScene == "Menus"));
 	}
@@ -162,8 +167,20 @@ public class RoundTests : GameTest
 	}
 
 	[Fact]
+	public void ASkippedOrFailedVideoCountsAsDeclining()
+	{
+		Round(1);
+		LoseDay();
+		Assert.True(Ready("UnityAdsStage"));
+		Get<UnityAdsStage>("UnityAdsStage").continueAds(UnityEngine.Advertisements.ShowResult.Skipped);
+		Assert.True(Ready("BadJobStage"));
+		Assert.False(GameStage.unityAds);
+	}
+
+	[Fact]
 	public void NewItemShowsTheUnlockedItemThenTheNextDay()
 	{
+		AndroidPlugin.GameServices.signIn();
 		Round(1);
 		WinDay();
 		Assert.True(Ready("GoodJobStage"));
@@ -171,6 +188,7 @@ public class RoundTests : GameTest
 		Assert.True(Ready("NewItemStage"));
 		Assert.Equal("Pistachio", Get<UILabel>("NewItemNameText").text);
 		Assert.Equal("Item_7", Get<Part>("NewItem").sprite.spriteName);
+		Assert.True(Logged("Achievement unlock ach_newitem"));
 		Click("NewItemContinue");
 		Assert.True(Until(() => Shown("GameStage") && GameStage.activated));
 		Assert.Equal(2, GameManager.currentDay);
