@@ -37,7 +37,7 @@ namespace AndroidPlugin
 		internal static void reset()
 		{
 			handler = null;
-			GameServices.signOut();
+			GameServices.signedIn = false;
 		}
 
 		internal static void answer(Action<EventHandler> call)
@@ -65,21 +65,21 @@ namespace AndroidPlugin
 
 	public static class GameServices
 	{
-		private static bool _signedIn;
+		internal static bool signedIn;
 
-		public static bool isSignedIn() { return _signedIn; }
+		public static bool isSignedIn() { return signedIn; }
 
 		public static void signIn()
 		{
 			UnityHost.Host.Record("GameServices signIn");
-			_signedIn = true;
+			signedIn = true;
 			Core.answer(h => h.GameServices_onSignInSucceeded());
 		}
 
 		public static void signOut()
 		{
 			UnityHost.Host.Record("GameServices signOut");
-			_signedIn = false;
+			signedIn = false;
 		}
 
 		public static class Achievements
