@@ -26,9 +26,7 @@ public class UIRootZALRIVIABase : MonoBehaviour {
 			_moreGames = open(moreGamesPrefab);
 			_moreGames.ZALRIVIA_ResizeMeImFamous();
 		}
-		clearRows(_moreGames.PanelItems);
-		ApiBase api = zalrivia.Instance.api;
-		_moreGames.LoadingObj.SetActive(api == null);
+		ApiBase api = refill(_moreGames.PanelItems, _moreGames.LoadingObj);
 		if (api == null) return;
 		for (int i = 0; i < api.moregames.Count; i++) {
 			ItemMoreGames game = api.moregames[i];
@@ -48,9 +46,7 @@ public class UIRootZALRIVIABase : MonoBehaviour {
 			_news = open(newsPrefab);
 			_news.ZALRIVIA_ResizeMeImFamous();
 		}
-		clearRows(_news.PanelItems);
-		ApiBase api = zalrivia.Instance.api;
-		_news.LoadingObj.SetActive(api == null);
+		ApiBase api = refill(_news.PanelItems, _news.LoadingObj);
 		if (api == null) return;
 		for (int i = 0; i < api.news.Count; i++) {
 			ItemNews news = api.news[i];
@@ -97,8 +93,13 @@ public class UIRootZALRIVIABase : MonoBehaviour {
 		return screen;
 	}
 
-	private static void clearRows(UIPanel panel) {
+	/// <summary>
+	/// Empties a list; its loading sign stays up, and the API is null, until the API has loaded.
+	/// </summary>
+	private static ApiBase refill(UIPanel panel, GameObject loading) {
 		foreach (Transform row in panel.transform) DestroyImmediate(row.gameObject);
+		loading.SetActive(zalrivia.Instance.api == null);
+		return zalrivia.Instance.api;
 	}
 
 	private static GameObject addRow(UIPanel panel, GameObject prefab, string name, int index) {
