@@ -104,7 +104,7 @@ public class GameStage : Stages, MenuButton.ButtonEvent
 
     void OnApplicationPause(bool paused)
     {
-        if (paused)
+        if (paused && !_ending)
         {
             pauseGame(true);
         }

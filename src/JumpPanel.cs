@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Background items that jump up and fall back, one after another, while playing.
 /// </summary>
 public class JumpPanel : MonoBehaviour {
-	private const float INTERVAL = 0.5f;
+	private const float INTERVAL = 0.1f;
 	private const float JUMP_TIME = 1f;
 	private const float JUMP_HEIGHT = 200f;
 	private const int MAX = 6;

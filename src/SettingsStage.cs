@@ -58,8 +58,8 @@ public class SettingsStage : Stages, MenuButton.ButtonEvent
 			activate ();
 		}
 
-		// Once a reset is confirmed, hasValid stays true and the dialog returns as a confirmation
-		// box while the fader is still up and an action is pending.
+		// Once a reset is confirmed, hasValid is true until the dialog closes and the dialog returns
+		// as a confirmation box while the fader is still up and an action is pending.
 		if(dial.isFinished ()) {
 			if(dial.isVisible () && !dial.hasValid ) return;
 
@@ -226,6 +226,7 @@ public class SettingsStage : Stages, MenuButton.ButtonEvent
 	private void closeDial() {
 		// Clearing the action also keeps the Update branch from reopening the dialog.
 		_actionFrom = MenuButton.buttonType.NONE;
+		dial.hasValid = false;
 		fader.fade (3f, 0.5f, 0f, 0.3f);
 		dial.hide ();
 	}

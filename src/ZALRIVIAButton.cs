@@ -46,6 +46,7 @@ public class ZALRIVIAButton : MonoBehaviour {
 				zalrivia.Instance.DialogDownload();
 				zalrivia.Instance.clean(true);
 				zalrivia.Instance.closeZALRIVIAItem();
+				zalrivia.Instance.broadcastCloseList();
 				break;
 
 			case enumZALRIVIAButonType.Close :

@@ -609,6 +609,7 @@ public class zalrivia : MonoBehaviour {
 	}
 
 	public void onClickAppofDay() {
+		if (api == null) {return;}
 		string url = api.appodayUrl;
 		if (string.IsNullOrEmpty(url)) {return;}
 		

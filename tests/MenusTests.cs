@@ -157,14 +157,8 @@ public class MenusTests : GameTest
 		Host.Events.Clear();
 		Click("Reset", 1f);
 		Assert.False(Shown("SettingsDialog"));
-	}
-
-	[Fact]
-	public void ResetIsOfferedOnlyWithProgress()
-	{
-		Settings();
-		Click("Reset", 1f);
-		Assert.False(Shown("SettingsDialog"));
+		Click("About", 1f);
+		Assert.Contains("First release", Get<UILabel>("SettingsDialogText").text);
 	}
 
 	[Fact]

@@ -61,11 +61,16 @@ public class PromoTests : GameTest
 		Host.Run(1f);
 		Assert.False(Shown("ZALRIVIAPromoDialog"));
 		Assert.Equal(3, PlayerPrefs.GetInt("ZALRIVIA_launchCount"));
+		Host.Press(KeyCode.Escape);
+		Assert.True(Ready("QuitStage"));
 	}
 
 	[Fact]
 	public void AppOfTheDayIconOfThePromoApiAndItsClick()
 	{
+		Load("Intro", 0.1f);
+		Click("ZALRIVIAAppOfDay");
+		Assert.Empty(Application.openedUrls);
 		Home();
 		Assert.NotNull(Get<UITexture>("ZALRIVIAAppOfDay").mainTexture);
 		Click("ZALRIVIAAppOfDay");

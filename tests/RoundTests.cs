@@ -70,7 +70,7 @@ public class RoundTests : GameTest
 	[Fact]
 	public void PauseContinuesTheSameRoundAndRetryRestartsIt()
 	{
-		Round(3);
+		Round(2);
 		Serve();
 		Click("PauseButton");
 		Assert.True(Ready("PauseStage"));
@@ -84,6 +84,15 @@ public class RoundTests : GameTest
 		Click("PauseRetry");
 		Assert.True(Until(() => Shown("GameStage") && GameStage.activated));
 		Assert.Equal(0, GameManager.orderSended);
+
+		WinDay();
+		Assert.True(Until(() => PrefManager.progressDay == 3));
+		Host.Pause(true);
+		Host.Step();
+		Host.Pause(false);
+		Assert.True(Ready("GoodJobStage"));
+		Click("GoodJobContinue");
+		Assert.True(Until(() => Shown("GameStage") && GameStage.activated));
 
 		Host.Pause(true);
 		Host.Step();

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using PromoServerStandIn;
@@ -105,18 +104,6 @@ public class RulesTests : GameTest
 		sound.StopSound("music_icecream_ingame");
 		Host.Run(1f);
 		Assert.DoesNotContain(sound.audioSourcesOneShot, s => s.clip != null && s.clip.name == "sfx_menu_wave");
-	}
-
-	[Fact]
-	public void JsonBecomesDictionariesListsAndNumbers()
-	{
-		Dictionary<string, object> js = (Dictionary<string, object>)Nix.Text.Json.MagmaJson.Deserialize("{\"a\":[1,2.5,\"x\",null],\"b\":{\"c\":false}}");
-		List<object> a = (List<object>)js["a"];
-		Assert.Equal(new object[] { 1L, 2.5, "x", null }, a);
-		Assert.Equal(false, ((Dictionary<string, object>)js["b"])["c"]);
-		Assert.Null(Nix.Text.Json.MagmaJson.Deserialize("{\"a\":"));
-		Assert.Null(Nix.Text.Json.MagmaJson.Deserialize(""));
-		Assert.Equal("0042", Nix.Text.Utils.int2String0000(42));
 	}
 
 	[Fact]

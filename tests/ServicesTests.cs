@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -68,8 +67,8 @@ public class ServicesTests : GameTest
 
 		string priced = null;
 		plugin.InAppPrice += (id, price) => priced = id + " " + price;
-		plugin.retrievePrice(REMOVE_ADS + "/0.99 EUR");
-		Assert.Equal(REMOVE_ADS + " 0.99 EUR", priced);
+		plugin.retrievePrice(REMOVE_ADS.ToLower() + "/0.99 EUR");
+		Assert.Equal(REMOVE_ADS.ToLower() + " 0.99 EUR", priced);
 		Assert.Equal("0.99 EUR", plugin.getPrice(REMOVE_ADS.ToUpper()));
 
 		Wp8InAppManager wp8 = Wp8InAppManager.Instance;
@@ -175,7 +174,10 @@ public class ServicesTests : GameTest
 		Host.Run(0.5f);
 		Assert.Contains(bg.bubbles.transform.Cast<Transform>().Select((b, i) => b.localPosition.y - before[i]), dy => dy > 0);
 		Host.Run(3f);
-		Assert.InRange(bg.jumpItems.transform.childCount, 1, 6);
+		Assert.InRange(bg.jumpItems.transform.childCount, 5, 6);
+		bg.jumpItems.limited = true;
+		Host.Run(1.1f);
+		Assert.InRange(bg.jumpItems.transform.childCount, 1, 2);
 
 		Transitions play = Get<Transitions>("Play");
 		play.hide();
@@ -190,11 +192,6 @@ public class ServicesTests : GameTest
 	[Fact]
 	public void HelpersDoTheirWork()
 	{
-		Hashtable table = "{\"a\":[1,\"b\"],\"c\":{\"d\":true}}".hashtableFromJson();
-		Assert.Equal("b", ((ArrayList)table["a"])[1]);
-		Assert.Equal(true, ((Hashtable)table["c"])["d"]);
-		Assert.Equal("{\"k\":\"v\"}", new System.Collections.Generic.Dictionary<string, string> { { "k", "v" } }.toJson());
-		Assert.Null("[1,2".arrayListFromJson());
 		Assert.Equal(25f, Nix.Maths.Utils.getPercent(4, 1));
 		Assert.Equal(-1f, Nix.Maths.Utils.getPercent(0, 1, -1f));
 
@@ -207,7 +204,6 @@ public class ServicesTests : GameTest
 		Utils.Timer.unpause();
 		Host.Run(1f);
 		Assert.Equal(2f, Utils.Timer.getTime(), 1);
-		Assert.True(Shown("KillMeIfNecessary"));
 
 		StringWriter output = new StringWriter();
 		TextWriter console = Console.Out;

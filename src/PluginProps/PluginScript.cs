@@ -774,7 +774,7 @@ public class PluginScript : MonoBehaviour {
 	{
 		string[] values = idInApp.Split('/');
 		foreach (PluginProps.InApp inn in listInApp) {
-			if (inn.identifier==values[0]) {
+			if (inn.identifier.ToLower().Equals(values[0].ToLower())) {
 				inn.price = values[1];
 				InAppPrice(values[0], values[1]);
 				break;
