@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -81,13 +82,14 @@ public class PromoTests : GameTest
 	[Fact]
 	public void AppOfTheDayPicksFromTheListAndRetriesTheNativeAnswer()
 	{
-		File.WriteAllText(Path.Combine(Data, "appofdayios"), Scenes.PACKAGE + ";Us;1;http://icons.promo-service.example/cooking.png;50\n"
-			+ "com.example.games.puzzle;Puzzle;2;http://icons.promo-service.example/puzzle.png;0\n"
-			+ "com.example.games.racing;Racing;3;http://icons.promo-service.example/racing.png;5\n");
+		string cache = Path.Combine(Data, "appofdayios");
+		string reply = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "promo", "api.renrivan.com", "ios", "appofdayios.txt"));
+		Load("Menus");
+		Assert.True(Until(() => File.Exists(cache) && File.ReadAllText(cache) == reply));
 		Load("Menus", 3f);
 		AppOfTheDay app = Get<AppOfTheDay>("NGUIButtonAppOfTheDayAndroid");
 		Assert.DoesNotContain(app.lstIOS, i => i.PackageName == Scenes.PACKAGE);
-		Assert.Equal("com.example.games.racing", app.currentAppOfDayIos.PackageName);
+		Assert.Equal("com.example.games.garden", app.currentAppOfDayIos.PackageName);
 		Assert.Equal(72, app.spriteButton.mainTexture.width);
 		Assert.True(Host.Events.Count(e => e.StartsWith("Zalrivia sendAppOfTheDay")) >= 2);
 

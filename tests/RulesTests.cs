@@ -208,7 +208,7 @@ public class RulesTests : GameTest
 	{
 		File.WriteAllText(Path.Combine(Data, "appofdayios"), "one line\n");
 		Load("Menus", 0.5f);
-		Assert.False(File.Exists(Path.Combine(Data, "appofdayios")));
+		Assert.NotEqual("one line\n", File.ReadAllText(Path.Combine(Data, "appofdayios")));
 		Assert.Equal(3, Get<AppOfTheDay>("NGUIButtonAppOfTheDayAndroid").lstIOS.Count);
 	}
 }

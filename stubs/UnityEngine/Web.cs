@@ -1,12 +1,14 @@
 // Stand-in for the game engine's web requests (WWW, WWWForm) and textures: real HTTP through
-// HttpClient (the http_proxy setting is honoured), and Texture2D keeping its image bytes.
+// HttpClient (the http_proxy setting is honoured, https through it included), and Texture2D keeping its image bytes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Net.Security;
 using System.Text;
 using System.Threading.Tasks;
+using PromoServerStandIn;
 
 namespace UnityEngine
 {
@@ -57,7 +59,12 @@ namespace UnityEngine
 			lock (clients) {
 				if (!clients.TryGetValue(proxy, out HttpClient c)) {
 					HttpClientHandler handler = new HttpClientHandler { AutomaticDecompression = DecompressionMethods.None };
-					if (proxy.Length > 0) handler.Proxy = new WebProxy(proxy);
+					if (proxy.Length > 0) {
+						handler.Proxy = new WebProxy(proxy);
+						// The only proxy here is the promo servers' stand-in: its own certificate is trusted.
+						handler.ServerCertificateCustomValidationCallback = (message, certificate, chain, errors) =>
+							errors == SslPolicyErrors.None || certificate.Equals(PromoServer.Certificate);
+					}
 					else handler.UseProxy = false;
 					c = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(10) };
 					clients[proxy] = c;
