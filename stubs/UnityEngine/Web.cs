@@ -1,5 +1,6 @@
 // Stand-in for the game engine's web requests (WWW, WWWForm) and textures: real HTTP through
-// HttpClient (the http_proxy setting is honoured, https through it included), and Texture2D keeping its image bytes.
+// HttpClient (the http_proxy setting is honoured, https through it included), and Texture2D
+// keeping its image bytes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
