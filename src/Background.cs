@@ -88,7 +88,7 @@ public class Background : MonoBehaviour {
 	}
 	
 	public void fadeToStage(int stage) {
-		if(_current == stage) return;
+		if(_current == stage && !_fading) return;
 		// Reversing mid-fade swaps the direction and mirrors progress, e.g. 0.3 of the way becomes
 		// 0.7 back, so the colour doesn't jump.
 		if(_fading) {

@@ -22,9 +22,8 @@ public class BubblesPanel : MonoBehaviour {
 	void Update () {
 		_delay-= Time.deltaTime;
 		if(_delay <= 0) {
-			// Fails if there are no bubbles, e.g. count is 0 or clear was called, because
-			// Random.Range(0, 0) gives 0 and the list is empty.
-			_bubbles[Random.Range(0, _bubbles.Count)].bounce();
+			// No bubble bounces when there are none, e.g. count is 0 or clear was called.
+			if(_bubbles.Count > 0) _bubbles[Random.Range(0, _bubbles.Count)].bounce();
 			_delay = Random.Range (DELAY_MIN, DELAY_MAX);
 		}
 	}

@@ -42,7 +42,7 @@ public class ButtonCheck : MenuButton {
 			}
 		}
 		
-		// _f runs from 0 to 1 and drives both scale and alpha; toggling mid-animation mirrors _f.
+		// _f runs from 0 to 1 and drives both scale and alpha; toggling mid-animation reverses it.
 		_scale= Vector3.one * Easing.easeOutSine(_f);
 		
 		check.transform.localScale= _scale;
@@ -88,12 +88,9 @@ public class ButtonCheck : MenuButton {
     public bool toggle() {
         if (_state == STATE_NONE)
         {
-            // When idle, the animation starts from the current end state; in mid-animation the
-            // progress is mirrored.
+            // When idle, the animation starts from the current end state; in mid-animation it
+            // turns back from where it is.
             _f = _checked ? 1 : 0;
-        } else
-        {
-            _f = 1 - _f;
         }
         _state = _checked ? STATE_OUT : STATE_IN;
         _checked = !_checked;

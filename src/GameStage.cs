@@ -450,8 +450,8 @@ public class GameStage : Stages, MenuButton.ButtonEvent
 
         SoundManager.Instance.StopSoundFadeOut("music_icecream_ingame",1f);
 
-        // The 3 s delay lets the 1.5 s fade-out, which starts after 2 s, reach black before Update
-        // decides between the ad and endGame.
+        // The 3 s delay lets the fade to black, 0.5 s long after its 1.5 s start delay, end before
+        // Update decides between the ad and endGame.
         _delayS = 3f;
     }
 
@@ -481,6 +481,9 @@ public class GameStage : Stages, MenuButton.ButtonEvent
         _running = true;
         _ending = false;
         watchedAds = true;
+        // The play time before the ad was counted when the round first ended.
+        _startTime = Time.time;
+        _totalPause = 0;
 
         // Continuing refunds one miss, so missLeft is true again and the round can go on.
         // watchedAds allows this only once per round.

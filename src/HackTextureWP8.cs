@@ -21,6 +21,7 @@ public class HackTextureWP8 : MonoBehaviour {
 
 		if (instance != null && instance!=this) { 
 			Destroy(this);
+			return;
 		}
 		instance = this;
 		

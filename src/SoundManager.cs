@@ -22,6 +22,9 @@ public class SoundManager : MonoBehaviour {
 	//pour la pause on/off
 	private List<string> paused = new List<string>();
 	
+	// The fade running on each source, so that stopping a source ends its own fade only.
+	private Dictionary<AudioSource, Coroutine> fades = new Dictionary<AudioSource, Coroutine>();
+	
 	//audiosources qui joueront les sons
 	public AudioSource[] audioSourcesLoop;
 	public AudioSource[] audioSourcesOneShot;
@@ -33,8 +36,8 @@ public class SoundManager : MonoBehaviour {
 	
 	//a chaque fois faire
 	private void Update() {
-		// Setting updateSounds rebuilds the source arrays; each rebuild adds new AudioSource
-		// components without removing the earlier ones.
+		// Setting updateSounds rebuilds the source arrays; each rebuild replaces the earlier
+		// AudioSource components.
 		if(updateSounds){
 			foreach(AudioClip clip in toLoad){
 				// The clip name prefix decides the list, so a looping clip must be named
@@ -51,6 +54,7 @@ public class SoundManager : MonoBehaviour {
 			}
 			// One loop source per loop Sound, so with 3 music or loop clips only 3 can play at
 			// once.
+			foreach(AudioSource old in audioSourcesLoop) Destroy(old);
 			audioSourcesLoop = new AudioSource[listLoop.Count];
 			for(var i = 0; i < listLoop.Count; i++){
 				var source = gameObject.AddComponent<AudioSource>();
@@ -58,6 +62,7 @@ public class SoundManager : MonoBehaviour {
 			}
 			// If MAX_SOUND_ONESHOT is 0, playSound throws on the empty array for the first
 			// one-shot.
+			foreach(AudioSource old in audioSourcesOneShot) Destroy(old);
 			audioSourcesOneShot = new AudioSource[MAX_SOUND_ONESHOT];
 			for(var i = 0; i < MAX_SOUND_ONESHOT; i++){
 				var source = gameObject.AddComponent<AudioSource>();
@@ -183,8 +188,7 @@ public class SoundManager : MonoBehaviour {
 	/* PLAY MUSIC */
 	public void PlayMusic(string musicName){
 		if(!PrefManager.musicEnabled || noMusic) return;
-		// Skipped when any loop source already holds this clip, even a paused one, because
-		// getAudioSource is called without isPlaying.
+		// Skipped when a loop source is already playing this clip.
 		if(isMusicPlaying(musicName)) return;
 		
 		Sound sound = getSound(musicName);
@@ -218,9 +222,12 @@ public class SoundManager : MonoBehaviour {
 			Debug.LogWarning("MAUVAIS NOM DE FICHIER SON : "+soundName);
 			return;
 		}
-		AudioSource objSource = obj.GetComponent<AudioSource>();
-		// A source on obj with no clip throws here before a new source can be added.
-		if(objSource == null || !objSource.clip.name.Equals(soundName)){
+		// Reuses the object's source that holds this clip; another clip gets a source of its own.
+		AudioSource objSource = null;
+		foreach(AudioSource s in obj.GetComponents<AudioSource>()){
+			if(s.clip != null && s.clip.name.Equals(soundName)) objSource = s;
+		}
+		if(objSource == null){
 			var source = obj.AddComponent<AudioSource>();
 			source.clip = sound.clip;
 			source.loop = sound.loop;
@@ -275,9 +282,9 @@ public class SoundManager : MonoBehaviour {
 		if(source == null) {
 			return;
 		}
-		// Also cancels every pending delayed play and every running fade, not only those of this
-		// sound.
-		StopAllCoroutines();
+		// Also cancels the fade running on this source, which would otherwise go on after it.
+		Coroutine fade;
+		if(fades.TryGetValue(source, out fade)) StopCoroutine(fade);
 		source.Stop();
 		
 		removePaused(soundName);
@@ -285,7 +292,7 @@ public class SoundManager : MonoBehaviour {
 	
 	/* TEST IS MUSIC PLAYING */
 	public bool isMusicPlaying(string musicName) {
-		AudioSource source = getAudioSource(musicName);
+		AudioSource source = getAudioSource(musicName, true);
 		
 		if(source == null) {
 			return false;
@@ -305,14 +312,13 @@ public class SoundManager : MonoBehaviour {
 		
 		removePaused(soundName);
 		
-		// Returns the first source holding the clip, which may be an older idle one rather than
-		// the one just started.
-		AudioSource source = getAudioSource(soundName);
+		// The first source playing the clip, the one just started rather than an older idle one.
+		AudioSource source = getAudioSource(soundName, true);
 		if(source == null) {
 			Debug.LogWarning("MAUVAIS NOM DE FICHIER SON : "+soundName);
 			return;
 		}
-		StartCoroutine(fadeInSound(source, fadeIn));
+		fades[source] = StartCoroutine(fadeInSound(source, fadeIn));
 	}
 	
 	public IEnumerator fadeInSound (AudioSource source, float duration) {
@@ -352,7 +358,7 @@ public class SoundManager : MonoBehaviour {
 		
 		removePaused(soundName);
 		
-		StartCoroutine(fadeOutSound(source, duration));
+		fades[source] = StartCoroutine(fadeOutSound(source, duration));
 	}
 	
 	/// <summary>

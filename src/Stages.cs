@@ -105,6 +105,7 @@ public class Stages : MonoBehaviour {
 					_state= STATE_NONE;
 					
 					foreach(Transitions trans in transitions) {
+						if(trans == null) continue;
 						trans.setToFinal ();
 					}
 				
@@ -128,6 +129,7 @@ public class Stages : MonoBehaviour {
 					_state= STATE_NONE;
 						
 					foreach(Transitions trans in transitions) {
+						if(trans == null) continue;
 						trans.setToStart();
 					}
 					

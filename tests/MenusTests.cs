@@ -94,6 +94,8 @@ public class MenusTests : GameTest
 	public void BackOpensQuitWhereNoReturnsAndYesQuits()
 	{
 		Home();
+		Stages home = Get<Stages>("HomeStage");
+		home.transitions = home.transitions.Append(null).ToArray();
 		Host.Press(KeyCode.Escape);
 		Assert.True(Ready("QuitStage"));
 		Assert.Equal("Quit?", Get<TitleLabel>("QuitTitle").label.text);

@@ -103,7 +103,7 @@ public class RulesTests : GameTest
 		sound.PlaySound("sfx_menu_wave", 0.5f);
 		sound.StopSound("music_icecream_ingame");
 		Host.Run(1f);
-		Assert.DoesNotContain(sound.audioSourcesOneShot, s => s.clip != null && s.clip.name == "sfx_menu_wave");
+		Assert.Contains(sound.audioSourcesOneShot, s => s.clip != null && s.clip.name == "sfx_menu_wave" && s.isPlaying);
 	}
 
 	[Fact]

@@ -38,12 +38,21 @@ public class ServicesTests : GameTest
 		AudioSource loop = sound.audioSourcesLoop.Single(s => s.clip != null && s.clip.name == "loop_ingame_newingredient");
 		Assert.InRange(loop.volume, 0.3f, 0.7f);
 		sound.StopSoundFadeOut("loop_ingame_newingredient");
+		sound.PlaySound("sfx_menu_wave");
+		sound.StopSound("sfx_menu_wave");
 		Host.Run(1.1f);
 		Assert.False(loop.isPlaying);
 
 		GameObject obj = Host.Find("Logo");
 		sound.PlaySoundPositional("sfx_menu_wave", obj);
 		Assert.True(obj.GetComponent<AudioSource>().isPlaying);
+		sound.PlaySoundPositional("sfx_ingame_bell", obj);
+		sound.PlaySoundPositional("sfx_ingame_bell", obj);
+		Assert.Equal(2, obj.GetComponents<AudioSource>().Length);
+
+		sound.updateSounds = true;
+		Host.Run(0.1f);
+		Assert.Equal(11, sound.gameObject.GetComponents<AudioSource>().Length);
 	}
 
 	[Fact]
@@ -173,6 +182,7 @@ public class ServicesTests : GameTest
 		float[] before = bg.bubbles.transform.Cast<Transform>().Select(b => b.localPosition.y).ToArray();
 		Host.Run(0.5f);
 		Assert.Contains(bg.bubbles.transform.Cast<Transform>().Select((b, i) => b.localPosition.y - before[i]), dy => dy > 0);
+		bg.bubbles.clear();
 		Host.Run(3f);
 		Assert.InRange(bg.jumpItems.transform.childCount, 5, 6);
 		bg.jumpItems.limited = true;

@@ -211,6 +211,8 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
 		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
+
+		public void StopCoroutine(Coroutine routine) { routine.finished = true; }
 	}
 
 	public sealed class Coroutine
