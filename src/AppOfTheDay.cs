@@ -227,14 +227,15 @@ public class AppOfTheDay : MonoBehaviour {
 		
 		//on fait un random si on a pas de weight
 		
-		if(currentAppOfDayIos == null)
+		if(currentAppOfDayIos == null && lstIOS.Count > 0)
 		{
 			Debug.LogWarning("App Of The Day Empty with Weight Method !");
 			currentAppOfDayIos = lstIOS[Random.Range(0,lstIOS.Count)];
 		}
 		
 		
-        StartCoroutine(loadAppOfTheDayIcon(currentAppOfDayIos.Icon));
+        // An empty list, all of it ignored, has no app to show.
+        if(currentAppOfDayIos != null) StartCoroutine(loadAppOfTheDayIcon(currentAppOfDayIos.Icon));
 		// The fresh list is only written to the cache, so it takes effect on the next rebuild.
 		StartCoroutine(loadAppListFromWeb());
 		succesLoad = true;

@@ -95,6 +95,7 @@ public class IntroScreenImageCacheManager : MonoBehaviour
 
             FileStream stream = File.OpenRead(Application.persistentDataPath + "/imgcache/" + filename);
             b = ReadFully(stream);
+            stream.Close();
             // The notify callback is sent only on a cache hit, never after a download.
             if (targetNotify != null) { targetNotify.SendMessage(callbackFunction, SendMessageOptions.DontRequireReceiver); }
         }
@@ -107,7 +108,9 @@ public class IntroScreenImageCacheManager : MonoBehaviour
 			{
 				// The downloaded image is re-encoded as PNG before caching, so the cached bytes
 				// can differ from what the server sent.
-				b = www.texture.EncodeToPNG();
+				Texture2D texture = www.texture;
+				b = texture.EncodeToPNG();
+				Destroy(texture);
 				
 				saveImageCache(url, b);
 			}

@@ -81,7 +81,7 @@ public class MagmaIntroScreen : MonoBehaviour
 
 	// Use this for initialization
 	void Start () {
-        apiUrl = "http://api.example/api/prehome.ashx";
+        apiUrl = "https://api.example/api/prehome.ashx";
 
         if (PackageName == "0" || PackageName == "NOTSET" || PackageName == string.Empty)
             Debug.LogError("PACKAGENAME NOT SET IN INTROSCREEN !!!");

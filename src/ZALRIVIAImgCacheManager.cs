@@ -47,9 +47,9 @@ public class ZALRIVIAImgCacheManager : MonoBehaviour {
 			return;
 		}
 
-		// The 72x72 size is a placeholder; LoadImage resizes the texture to the decoded image.
-		Texture2D loadedTex = new Texture2D(72, 72, TextureFormat.ARGB32, false);
 		if ( isUrlInCache(url) ) {
+			// The 72x72 size is a placeholder; LoadImage resizes the texture to the decoded image.
+			Texture2D loadedTex = new Texture2D(72, 72, TextureFormat.ARGB32, false);
 			
 			string filename = getFilename(url);
 
@@ -60,6 +60,7 @@ public class ZALRIVIAImgCacheManager : MonoBehaviour {
 			FileStream fs = File.OpenRead(Application.persistentDataPath + "/" + filename);
 			
 			byte[] data = ReadFully(fs);
+			fs.Close();
 			
 			loadedTex.LoadImage (data);
 			s.mainTexture = loadedTex;
@@ -130,10 +131,11 @@ public class ZALRIVIAImgCacheManager : MonoBehaviour {
 		
 		if (www.error == null) {
 			if (s != null) {
-				s.mainTexture = www.texture;
+				Texture2D texture = www.texture;
+				s.mainTexture = texture;
 				// The texture is re-encoded to PNG, so the cache holds PNG whatever format was
 				// served.
-				WriteFully(Application.persistentDataPath+"/"+getFilename(url), www.texture.EncodeToPNG());
+				WriteFully(Application.persistentDataPath+"/"+getFilename(url), texture.EncodeToPNG());
 				if (appOfDay && target != null) {
 					target.SendMessage(callback, SendMessageOptions.DontRequireReceiver);
 				
@@ -142,7 +144,7 @@ public class ZALRIVIAImgCacheManager : MonoBehaviour {
 			
 		} else {
 
-			s.gameObject.SetActive(false);
+			if (s != null) s.gameObject.SetActive(false);
 
 		}
 	}

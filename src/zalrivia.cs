@@ -36,7 +36,7 @@ public class zalrivia : MonoBehaviour {
     [HideInInspector]
     public bool moreGamesLoaded;
 
-	public static string apiUrl ="http://api.promo-service.example/api/zalrivia.ashx";
+	public static string apiUrl ="https://api.promo-service.example/api/zalrivia.ashx";
 	
 	// Use this for initialization
 	void Start () { 
@@ -75,6 +75,7 @@ public class zalrivia : MonoBehaviour {
 	}
 	
 	public void StartZALRIVIA() {
+		trycount = 0;
 		loadUrlParam(0,false);
 		launchCountIncrement();
 	}

@@ -9,7 +9,7 @@ public class IntroTests : GameTest
 	public void PromotedGamesListIsFilledAndAClickOpensTheStore()
 	{
 		Load("Intro", 1f);
-		Assert.True(Posted("prehome.ashx di="));
+		Assert.True(Posted("https://api.example/api/prehome.ashx di="));
 		Assert.Equal("Racing Fun", Get<IntroScreenButton>("0001button").label.text);
 		Assert.NotNull(Get<IntroScreenButton>("0001button").texture.mainTexture);
 		Assert.True(File.Exists(Path.Combine(Data, "imgcache", "httpiconspromoserviceexampleracingpng")));

@@ -18,7 +18,7 @@ public class PromoTests : GameTest
 	public void ListsShowTheApiWithIconsAndClicksOpenTheStore()
 	{
 		Home();
-		Assert.True(Posted("zalrivia.ashx di=") && Posted("mmver=4"));
+		Assert.True(Posted("https://api.promo-service.example/api/zalrivia.ashx di=") && Posted("mmver=4"));
 		Assert.True(File.Exists(Path.Combine(Data, "mmusiajsoncache")));
 		PluginScript.Instance.showNews();
 		Host.Run(0.1f);

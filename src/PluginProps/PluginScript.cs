@@ -308,6 +308,9 @@ public class PluginScript : MonoBehaviour {
                 		adType, 
 						adPos
 					);
+				} else {
+					// No view is added for another device, so it takes no index.
+					return;
 				}
 			} else {
 					Adskit.addAdView(
