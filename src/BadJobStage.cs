@@ -69,9 +69,9 @@ public class BadJobStage : Stages, MenuButton.ButtonEvent
         {
             PluginScript.Instance.track("badjob/start");
         }
-        this._previousStage = 1;
+        this._previousStage = Stage.HOME;
 
-        StageManager.Instance.background.type = 0;
+        StageManager.Instance.background.type = Background.WAVE;
         StageManager.Instance.background.setColor(2);
         StageManager.Instance.background.jumpItems.hide();
         StageManager.Instance.background.show();
@@ -105,9 +105,8 @@ public class BadJobStage : Stages, MenuButton.ButtonEvent
         {
             case MenuButton.buttonType.BADJOB_RETRY:
                 PluginScript.Instance.track("badjob/retry");
-                // Stage 1 is the game stage. Its OnEnable calls init because neither pause nor the
-                // ad flag is set.
-                StageManager.Instance.setStage(1);
+                // The game stage's OnEnable calls init because neither pause nor the ad flag is set.
+                StageManager.Instance.setStage(Stage.GAME);
                 break;
 
             case MenuButton.buttonType.BADJOB_HOME:

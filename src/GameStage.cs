@@ -139,13 +139,13 @@ public class GameStage : Stages, MenuButton.ButtonEvent
             }
         }
 
-        // Fully black means go to the ad stage (6). Faded back in means the player returns to
+        // Fully black means go to the ad stage. Faded back in means the player returns to
         // continue.
         if (unityAds && fader.isFinished())
         {
             if (fader.alpha >= 1)
             {
-                StageManager.Instance.setStage(6);
+                StageManager.Instance.setStage(StageManager.STAGE_UNITYADS);
             }
             else
             {
@@ -153,12 +153,12 @@ public class GameStage : Stages, MenuButton.ButtonEvent
             }
         }
 
-        // Same pattern for pause: black means the pause stage (2), faded in means resume.
+        // Same pattern for pause: black means the pause stage, faded in means resume.
         if (paused && fader.isFinished())
         {
             if (fader.alpha >= 1)
             {
-                StageManager.Instance.setStage(2);
+                StageManager.Instance.setStage(StageManager.STAGE_PAUSE);
             }
             else
             {
@@ -235,7 +235,7 @@ public class GameStage : Stages, MenuButton.ButtonEvent
         _pauseTime = 0;
         _totalPause = 0;
 
-        _previousStage = 2;
+        _previousStage = StageManager.STAGE_PAUSE;
 
         fader.color = Color.black;
         fader.fade(2f, 1f, 0f, 2f);
@@ -313,7 +313,7 @@ public class GameStage : Stages, MenuButton.ButtonEvent
         }
         else
         {
-            StageManager.Instance.setStage(2);
+            StageManager.Instance.setStage(StageManager.STAGE_PAUSE);
         }
 
         _pauseTime = Time.time;
@@ -459,11 +459,11 @@ public class GameStage : Stages, MenuButton.ButtonEvent
     {
         if (_winGame)
         {
-            StageManager.Instance.setStage(3);
+            StageManager.Instance.setStage(StageManager.STAGE_GOODJOB);
         }
         else
         {
-            StageManager.Instance.setStage(4);
+            StageManager.Instance.setStage(StageManager.STAGE_BADJOB);
         }
     }
 

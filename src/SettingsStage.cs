@@ -64,7 +64,7 @@ public class SettingsStage : Stages, MenuButton.ButtonEvent
 			if(dial.isVisible () && !dial.hasValid ) return;
 
 			if (fader.gameObject.activeSelf && _actionFrom != MenuButton.buttonType.NONE) {
-				dial.type = 3;
+				dial.type = (int)DEnum.VALID;
 				dial.titleText = string.Empty;
 				dial.contentText = TextManager.GetText("res_resetconfirm");
 				dial.show ();
@@ -99,7 +99,7 @@ public class SettingsStage : Stages, MenuButton.ButtonEvent
                 // The changelog is loaded once and cached for later About clicks.
                 if(string.IsNullOrEmpty(_changeLog)) _changeLog= getChangeLog();
 				_actionFrom= button.type;
-				dial.type= 5;
+				dial.type= (int)DEnum.ABOUT;
 				dial.titleText = TextManager.GetText("res_about");
                 dial.contentText = TextManager.GetText("about").Replace("%1s", _changeLog);
 				openDial();
@@ -109,7 +109,7 @@ public class SettingsStage : Stages, MenuButton.ButtonEvent
                 // Pads the day to two digits, e.g. 7 becomes "07" and 12 stays "12".
                 string day = PrefManager.progressDay < 10 ? "0" + PrefManager.progressDay : "" + PrefManager.progressDay;
             	_actionFrom= button.type;
-				dial.type= 2;
+				dial.type= (int)DEnum.YESNO;
                 dial.titleText = TextManager.GetText("res_reset");
                 dial.contentText = TextManager.GetText("res_resetask").Replace("%1d", day);
 				openDial();
@@ -176,7 +176,7 @@ public class SettingsStage : Stages, MenuButton.ButtonEvent
             case MenuButton.buttonType.HOME_NEWS_LETTER:
                 break;
 			case MenuButton.buttonType.BACK:
-                _nextStage = 1;
+                _nextStage = Stage.HOME;
                 deactivate();
                 hide();
 			    break;
@@ -188,8 +188,8 @@ public class SettingsStage : Stages, MenuButton.ButtonEvent
         base.OnEnable ();
 		PluginScript.Instance.changeDefaultPub(0);
 		PluginScript.Instance.showPub ();
-		// Back from settings returns to stage 1.
-		_previousStage = 1;
+		// Back from settings returns home.
+		_previousStage = Stage.HOME;
 		StageManager.Instance.background.jumpItems.limited = true;
 		soundCheck.initCheck(PrefManager.soundEnabled);
 		musicCheck.initCheck(PrefManager.musicEnabled);

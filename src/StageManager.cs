@@ -71,7 +71,7 @@ public class StageManager : MonoBehaviour {
 
 	public void reinit(){
 		_currentStage = STAGE_GAME;
-		background.type = 0;
+		background.type = Background.TYPE_STRIPS;
 	}
 
 	public GameObject backgroundCamera{

@@ -227,8 +227,8 @@ public class Stages : MonoBehaviour {
 
 	protected virtual void backButton() {
 		deactivate();
-        // A previous stage of -1 marks the root screen, where back quits the app.
-        if (_previousStage == -1)
+        // A previous stage of APPQUIT marks the root screen, where back quits the app.
+        if (_previousStage == Stage.APPQUIT)
         {
             Application.Quit();
         } else

@@ -67,6 +67,6 @@ public static class TutoManager {
 	
 	public static bool showHand(){
 		// Counts start at zero, so the hand shows for the first four sent orders, 0 through 3.
-		return GameManager.orderSended <= 3;
+		return GameManager.orderSended <= LAST_INDICE;
 	}
 }

@@ -46,7 +46,7 @@ public class UnityAdsStage : Stages, MenuButton.ButtonEvent {
 	
 	public override void OnEnable () {
         if (PluginScript.Instance != null) PluginScript.Instance.track("UnityAds/start");
-		_previousStage= 1;
+		_previousStage= Stage.HOME;
 		StageManager.Instance.background.type= Background.TYPE_STRIPS;
 		StageManager.Instance.background.setColor(2);
 		StageManager.Instance.background.jumpItems.hide ();
@@ -92,7 +92,7 @@ public class UnityAdsStage : Stages, MenuButton.ButtonEvent {
             case MenuButton.buttonType.UNITY_ADS_NO:
                 PluginScript.Instance.track("UnityAds/No");
                 GameStage.unityAds = false;
-                StageManager.Instance.setStage(4);
+                StageManager.Instance.setStage(StageManager.STAGE_BADJOB);
                 break;
         }
     }
@@ -103,21 +103,21 @@ public class UnityAdsStage : Stages, MenuButton.ButtonEvent {
         {
             case ShowResult.Finished:
                 PluginScript.Instance.track("UnityAds/finished");
-                // Only a finished video leads to stage 1 and keeps GameStage.unityAds; a skip or
-                // failure counts as declining.
-                StageManager.Instance.setStage(1);
+                // Only a finished video leads back to the round and keeps GameStage.unityAds; a skip
+                // or failure counts as declining.
+                StageManager.Instance.setStage(Stage.GAME);
                 break;
 
             case ShowResult.Skipped:
                 PluginScript.Instance.track("UnityAds/skipped");
                 GameStage.unityAds = false;
-                StageManager.Instance.setStage(4);
+                StageManager.Instance.setStage(StageManager.STAGE_BADJOB);
                 break;
 
             case ShowResult.Failed:
                 PluginScript.Instance.track("UnityAds/failed");
                 GameStage.unityAds = false;
-                StageManager.Instance.setStage(4);
+                StageManager.Instance.setStage(StageManager.STAGE_BADJOB);
                 break;
         }
     }
