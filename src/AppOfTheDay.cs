@@ -276,8 +276,7 @@ public class AppOfTheDay : MonoBehaviour {
          
 		if(www.error == null)
 		{
-			string result = www.text;
-			File.WriteAllText(Application.persistentDataPath + "/appofdayios",result);
+			File.WriteAllText(Application.persistentDataPath + "/appofdayios",www.text);
 		}
 	}
 

@@ -78,10 +78,10 @@ public class Background : MonoBehaviour {
 			_type= value;
 			
 			foreach(UITexture col in cols) {
-				col.gameObject.SetActive((_type == TYPE_STRIPS));
+				col.gameObject.SetActive(_type == TYPE_STRIPS);
 			}
 			
-			sunny.SetActive((_type == TYPE_SHINNY));
+			sunny.SetActive(_type == TYPE_SHINNY);
 			jumpItems.gameObject.SetActive(_type == TYPE_STRIPS);
 			bubbles.gameObject.SetActive(_type == TYPE_STRIPS);
 		}

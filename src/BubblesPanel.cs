@@ -53,7 +53,7 @@ public class BubblesPanel : MonoBehaviour {
     
     private void addBubble(bool randomPlace)
     {
-		GameObject obj = Instantiate(bubble) as GameObject;
+		GameObject obj = Instantiate(bubble);
 		obj.transform.parent = transform;
 		obj.transform.localScale = Vector3.one;
         Bubble b = obj.GetComponent<Bubble>();

@@ -37,8 +37,7 @@ public class GameStage : Stages, MenuButton.ButtonEvent
 
     void MenuButton.ButtonEvent.OnClick(MenuButton button)
     {
-        MenuButton.buttonType btnType = button.type;
-        switch (btnType)
+        switch (button.type)
         {
             case MenuButton.buttonType.GAME_PAUSE:
                 pauseGame();
@@ -397,8 +396,7 @@ public class GameStage : Stages, MenuButton.ButtonEvent
         _ending = true;
 
         // Elapsed play time: now minus the start time, minus the paused time.
-        float _totalTime = Time.time - (_startTime + _totalPause);
-        PrefManager.addGameTime(_totalTime);
+        PrefManager.addGameTime(Time.time - (_startTime + _totalPause));
 
         deactivate();
 

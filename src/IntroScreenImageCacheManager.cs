@@ -165,13 +165,12 @@ public class IntroScreenImageCacheManager : MonoBehaviour
 	{
 		if(Text == null) return String.Empty;
 		StringBuilder sResult = new StringBuilder();
-		String CharSet =  null;
 		
-		CharSet = Text.Trim().ToLower();
+		String CharSet = Text.Trim().ToLower();
 		for(int i=0; i <= CharSet.Length-1; i++)
 		{
 			char c = CharSet[i];
-			if(("abcdefghijklmnopqrstuvwxyz1234567890").Contains(c.ToString()))
+			if("abcdefghijklmnopqrstuvwxyz1234567890".Contains(c.ToString()))
 			{
 				sResult.Append(c);	
 			}

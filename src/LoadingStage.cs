@@ -28,7 +28,7 @@ public class LoadingStage : MonoBehaviour
         // If the row is wider than 580 it is scaled down, e.g. w = 725 gives a scale of 0.8.
         if (w>MAX_WIDTH)
         {
-            float coef = (float)MAX_WIDTH/(float)w;
+            float coef = (float)MAX_WIDTH/w;
             contener.transform.localScale = Vector3.one*coef;
         }
         Application.LoadLevel("Game");
@@ -46,7 +46,7 @@ public class LoadingStage : MonoBehaviour
             _dotCount %= 6;
             dots[0].SetActive(!(_dotCount >0 && _dotCount < 4));
             dots[1].SetActive(!(_dotCount >1 && _dotCount < 5));
-            dots[2].SetActive((_dotCount < 3));
+            dots[2].SetActive(_dotCount < 3);
         }
     }
 }

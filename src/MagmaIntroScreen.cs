@@ -213,9 +213,7 @@ public class MagmaIntroScreen : MonoBehaviour
             // empty.
             if (System.IO.File.Exists(Application.persistentDataPath + "/mmusiaprehomejsoncache"))
             {
-            	string bodyString = null;
-            	bodyString = null;
-				bodyString = WorkAround.IO.File.ReadAllText(Application.persistentDataPath + "/mmusiaprehomejsoncache");
+				string bodyString = WorkAround.IO.File.ReadAllText(Application.persistentDataPath + "/mmusiaprehomejsoncache");
 
                 if (bodyString == null)
                 {
@@ -276,8 +274,7 @@ public class MagmaIntroScreen : MonoBehaviour
 	//getPlatformString
 	public string getPlatformString()
 	{
-		string s = "android";
-		return s;
+		return "android";
 	}
 	
 	//getAppPackageName

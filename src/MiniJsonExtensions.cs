@@ -5,12 +5,12 @@ public static class MiniJsonExtensions
 {
         public static string toJson( this Hashtable obj )
         {
-                return (string)MiniJSON.jsonEncode( obj );
+                return MiniJSON.jsonEncode( obj );
         }
         
         public static string toJson( this Dictionary<string,string> obj )
         {
-                return (string)MiniJSON.jsonEncode( obj );
+                return MiniJSON.jsonEncode( obj );
         }
         
         public static ArrayList arrayListFromJson( this string json )

@@ -10,10 +10,10 @@ public class PauseStage : Stages, MenuButton.ButtonEvent
     
     public void OnClick(MenuButton button)
     {
-        Debug.Log(("####-PauseStage--"+button.type)); 
+        Debug.Log("####-PauseStage--"+button.type); 
         if (button.type == MenuButton.buttonType.PAUSE_OTHERGAMES)
         {
-            Debug.Log(("####-PauseStage-.PAUSE_OTHERGAMES-")); 
+            Debug.Log("####-PauseStage-.PAUSE_OTHERGAMES-"); 
             PluginScript.Instance.track("pause/othergames");
 
             PluginScript.Instance.showOtherGames();
@@ -39,7 +39,7 @@ public class PauseStage : Stages, MenuButton.ButtonEvent
     
     public override void Start()
     {
-        Debug.Log(("####-PauseStage-.Start-"));
+        Debug.Log("####-PauseStage-.Start-");
         XxAdsManager.Instance.ShowAds(eMyAdsTypes.INTERSTITIAL, "intervalmainmenu");
         refreshForAds();
         base.Start();
@@ -127,18 +127,18 @@ public class PauseStage : Stages, MenuButton.ButtonEvent
         switch (_actionFrom)
         {
             case MenuButton.buttonType.PAUSE_CONTINUE:
-                Debug.Log(("####-PauseStagePAUSE_CONTINUE-"));
+                Debug.Log("####-PauseStagePAUSE_CONTINUE-");
                 XxAdsManager.Instance.ShowAds(eMyAdsTypes.INTERSTITIAL, "intervalmainmenu");
                 StageManager.Instance.setStage(Stage.GAME);
                 break;
             case MenuButton.buttonType.PAUSE_RETRY:
-                Debug.Log(("####-PauseStage-PAUSE_RETRY-"));
+                Debug.Log("####-PauseStage-PAUSE_RETRY-");
                 XxAdsManager.Instance.ShowAds(eMyAdsTypes.INTERSTITIAL, "intervalmainmenu");
                 game.init();
                 StageManager.Instance.setStage(Stage.GAME);
                 break;
             case MenuButton.buttonType.PAUSE_HOME:
-                Debug.Log(("####-PauseStage-PAUSE_HOME-"));
+                Debug.Log("####-PauseStage-PAUSE_HOME-");
                 XxAdsManager.Instance.ShowAds(eMyAdsTypes.INTERSTITIAL, "intervalmainmenu");
                 Application.LoadLevel("Menus");
                 break;
@@ -153,7 +153,7 @@ public class PauseStage : Stages, MenuButton.ButtonEvent
 
         if (button.type == MenuButton.buttonType.PAUSE_CONTINUE)
         {
-          Debug.Log(("####-PauseStage-.PAUSE_CONTINUE-"));
+          Debug.Log("####-PauseStage-.PAUSE_CONTINUE-");
 
             fader.show(4f);
         }

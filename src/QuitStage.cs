@@ -105,12 +105,12 @@ public class QuitStage : Stages, MenuButton.ButtonEvent
         }
         // If the bottom of the title overlaps the top of the first button, all buttons move down
         // by the overlap plus 10.
-        if (title.transform.localPosition.y - (float)title.GetComponent<UISprite>().localSize.y/2 < buttons[0].transform.localPosition.y + (float)buttons[0].GetComponent<UISprite>().localSize.y/2)
+        if (title.transform.localPosition.y - title.GetComponent<UISprite>().localSize.y/2 < buttons[0].transform.localPosition.y + buttons[0].GetComponent<UISprite>().localSize.y/2)
         {
             float gap = Mathf.Abs(title.transform.localPosition.y
-                                  - (float)title.GetComponent<UISprite>().localSize.y/2
+                                  - title.GetComponent<UISprite>().localSize.y/2
                                   - (buttons[0].transform.localPosition.y
-                                     + (float)buttons[0].GetComponent<UISprite>().localSize.y/2)) + 10;
+                                     + buttons[0].GetComponent<UISprite>().localSize.y/2)) + 10;
             
             foreach (MenuButton button in buttons)
             {
@@ -120,7 +120,7 @@ public class QuitStage : Stages, MenuButton.ButtonEvent
             }
             // If the shift pushes the other-games button below the screen, it is disabled rather
             // than left partly visible.
-            if (buttons[2].transform.localPosition.y - (float)buttons[2].GetComponent<UISprite>().localSize.y/2 < -(ScreenManager.height/2f))
+            if (buttons[2].transform.localPosition.y - buttons[2].GetComponent<UISprite>().localSize.y/2 < -(ScreenManager.height/2f))
             {
                 buttons[2].GetComponent<UISprite>().alpha = 0;
                 buttons[2].GetComponent<BoxCollider>().enabled = false;

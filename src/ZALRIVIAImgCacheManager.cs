@@ -158,10 +158,9 @@ public class ZALRIVIAImgCacheManager : MonoBehaviour {
 		if (Text == null) return string.Empty;
 		
 		System.Text.StringBuilder NewText = new System.Text.StringBuilder();
-		string TempText = null;;
 		
 		//Rendre minuscules et supprimer les blancs
-		TempText = Text.Trim().ToLower();
+		string TempText = Text.Trim().ToLower();
 		
 		foreach (char CurChar in TempText)
 		{

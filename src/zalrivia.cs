@@ -81,7 +81,7 @@ public class zalrivia : MonoBehaviour {
 	}
 		
 	public void loadUIRoot(){
-	    uirootZalrivia = (UIRootZALRIVIABase) Instantiate(uiRootPrefab);
+	    uirootZalrivia = Instantiate(uiRootPrefab);
 		DontDestroyOnLoad( uirootZalrivia );
 	    uirootZalrivia.name = "UIRootZALRIVIABase";
 		uirootZalrivia.CameraRoot.GetComponent<Camera>().depth = 100;
@@ -256,8 +256,7 @@ public class zalrivia : MonoBehaviour {
 					
 					 // on garde une copie de l'json prcdent pour pas avoir le rseau
 			
-					string unziped = null;
-				    unziped = WorkAround.IO.File.ReadAllText(Application.persistentDataPath + "/mmusiajsoncache");
+				    string unziped = WorkAround.IO.File.ReadAllText(Application.persistentDataPath + "/mmusiajsoncache");
 					
 				    if (unziped == null) {
 						unziped = www.text;
@@ -282,7 +281,7 @@ public class zalrivia : MonoBehaviour {
 		if (string.IsNullOrEmpty(api.appodayUrl)) {return;}
 		
 		if (MMUSIAappOfDay == null) {
-			ZALRIVIAAppOfDayBase tmp = (ZALRIVIAAppOfDayBase) ((ZALRIVIAAppOfDayBase)(FindObjectOfType (typeof(ZALRIVIAAppOfDayBase))));
+			ZALRIVIAAppOfDayBase tmp = (ZALRIVIAAppOfDayBase)FindObjectOfType(typeof(ZALRIVIAAppOfDayBase));
 			if (tmp != null) {
 				MMUSIAappOfDay = tmp;
 			}

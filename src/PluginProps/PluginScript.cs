@@ -338,9 +338,7 @@ public class PluginScript : MonoBehaviour {
 				
 				float width = Screen.width / dpi;
 				float height = Screen.height / dpi;
-			    double widthSq = (width*width);
-			    double heightSq = (height*height);
-			    double diag = Mathf.Sqrt((float)widthSq+(float)heightSq);
+			    float diag = Mathf.Sqrt(width*width+height*height);
 				return diag >=6;
 			} catch(System.Exception) {
 				return false;
@@ -489,7 +487,7 @@ public class PluginScript : MonoBehaviour {
 			return;
 		}
 		#if UNITY_ANDROID && !UNITY_EDITOR
-		GameServices.Leaderboards.submitScore(listLeaderboards[idLeaderboard].idAndroid, (long) score);
+		GameServices.Leaderboards.submitScore(listLeaderboards[idLeaderboard].idAndroid, score);
 		#endif
 	}
 
@@ -724,7 +722,7 @@ public class PluginScript : MonoBehaviour {
 					inn.changed(true);
 					
 				} else {
-					if ((buy)) {
+					if (buy) {
 						inn.paid = false; 
 						inn.changed(false);
 					}
