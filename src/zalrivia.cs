@@ -238,7 +238,7 @@ public class zalrivia : MonoBehaviour {
 			}
 			ready = true;
 			
-			// on garde une copie de l'json prcdent pour pas avoir le rseau
+			// on garde une copie de l'json précédent pour pas avoir le réseau
 			
 			if (System.IO.File.Exists(Application.persistentDataPath + "/mmusiajsoncache")) {
 				System.IO.File.Delete(Application.persistentDataPath + "/mmusiajsoncache");
@@ -254,7 +254,7 @@ public class zalrivia : MonoBehaviour {
 				// Offline Mode Activated
 				if (System.IO.File.Exists(Application.persistentDataPath + "/mmusiajsoncache")) {
 					
-					 // on garde une copie de l'json prcdent pour pas avoir le rseau
+					 // on garde une copie de l'json précédent pour pas avoir le réseau
 			
 				    string unziped = WorkAround.IO.File.ReadAllText(Application.persistentDataPath + "/mmusiajsoncache");
 					
