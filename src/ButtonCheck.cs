@@ -14,7 +14,7 @@ public class ButtonCheck : MenuButton {
 	public bool resize= true;
 
 	private bool _checked= false;
-	private int _state= 0;
+	private int _state= STATE_NONE;
 	private float _f= 0f;
 	private Vector3 _scale;
 	

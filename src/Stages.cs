@@ -21,7 +21,7 @@ public class Stages : MonoBehaviour {
 	
 	protected bool _activated;
 	protected bool _started;
-	protected int _state= 0;
+	protected int _state= STATE_NONE;
 	protected int _previousStage= 0;
 	protected int _nextStage= 0;
 	protected float _delay= 0f;

@@ -43,7 +43,7 @@ public class Transitions : MonoBehaviour {
    	private bool _finished = false;
 	private bool _soundShow=false;
 	private bool _soundHide=false;
-	private int  _state=0;
+	private int  _state=STATE_NONE;
 	private float _f=0.0f;
 	private float _delay=0.0f;
 	private float _soundDelay=0.0f;
